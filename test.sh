@@ -1,11 +1,14 @@
 #!/bin/bash
-# Builds everything and runs every test: the CommonUtils tests natively, then the SFX job,
-# published for Windows and run under Wine.
+# Builds everything and runs every test: the CommonUtils tests natively (through the CfgMgr32
+# stand-in), then the SFX job, published for Windows and run under Wine.
 set -e
 cd "$(dirname "$0")"
 export TEMP="${TEMP:-/tmp}"
 
-dotnet test src/CommonUtils/Tests/CommonUtils.Tests.csproj
+mkdir -p out/stubs
+gcc -shared -fPIC -o out/stubs/libCfgMgr32.dll.so stubs/cfgmgr32.c
+CFGMGR32_DEVICES="$PWD/src/CommonUtils/Tests/PnPDevices.txt" LD_LIBRARY_PATH="$PWD/out/stubs" \
+    dotnet test src/CommonUtils/Tests/CommonUtils.Tests.csproj
 
 # SFX: each run must return the setup program's exit code (its first argument) and leave no
 # extract folder in the machine TEMP of a Wine prefix of its own.
