@@ -7,6 +7,7 @@ export TEMP="${TEMP:-/tmp}"
 
 mkdir -p out/stubs
 gcc -shared -fPIC -o out/stubs/libCfgMgr32.dll.so stubs/cfgmgr32.c
+dotnet build src/CommonUtilsExample/CommonUtilsExample.csproj
 CFGMGR32_DEVICES="$PWD/src/CommonUtils/Tests/PnPDevices.txt" LD_LIBRARY_PATH="$PWD/out/stubs" \
     dotnet test src/CommonUtils/Tests/CommonUtils.Tests.csproj
 
