@@ -335,9 +335,9 @@ namespace CommonUtils.OsCommandLine
 
                 if (commandLineParameter is CommandLineValue)
                 {
-                    // The next argument counts as the value only if it does not start with '-' or
-                    // '/'. Values such as "-5" or "/tmp" are therefore treated as missing.
-                    if ((i + 1) < numOfParameters && ((cmdLineArgs[i + 1][0] != '-') && (cmdLineArgs[i + 1][0] != '/')))
+                    // The next argument counts as the value only if it is not empty and does not start
+                    // with '-' or '/'. Values such as "", "-5" or "/tmp" are therefore treated as missing.
+                    if ((i + 1) < numOfParameters && cmdLineArgs[i + 1].Length > 0 && ((cmdLineArgs[i + 1][0] != '-') && (cmdLineArgs[i + 1][0] != '/')))
                     {
                         CommandLineValue commandLineValue = commandLineParameter as CommandLineValue;
 

@@ -79,6 +79,7 @@ namespace CommonUtils.Tests.OsCommandLine
             Assert.AreEqual(PARAM_INVALID, NewParser().Parse(new[] { "v" }));
             Assert.AreEqual(PARAM_NOT_SET, NewParser().Parse(new[] { "-x" }));
             Assert.AreEqual(ERROR_PARSING, NewParser().Parse(new[] { "-o" }));
+            Assert.AreEqual(ERROR_PARSING, NewParser().Parse(new[] { "-o", "" }));
         }
 
         [TestMethod]
