@@ -418,10 +418,10 @@ namespace CommonUtils.OsCommandLine
                     parametersString.Append($" <value>");
                 }
 
-                // The column is padded with '\0' characters, not spaces. For example, "
-                // -o,-output <value>" is 20 characters, so it is followed by 10 NUL characters, a
+                // The column is padded with spaces. For example, "
+                // -o,-output <value>" is 20 characters, so it is followed by 10 spaces, a
                 // tab and then the description.
-                string placeHolder = new string('\0', PARAMS_PLACEHOLDER_SIZE);
+                string placeHolder = new string(' ', PARAMS_PLACEHOLDER_SIZE);
                 char[] placeHolderArr = placeHolder.ToCharArray();
                 for (int i = 0; i < parametersString.Length && i < placeHolder.Length; i++) {
                     placeHolderArr[i] = parametersString[i];
