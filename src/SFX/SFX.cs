@@ -63,36 +63,42 @@ namespace SFX
             string tempFolderWithGuid = Path.Combine(tempFolder, guid.ToString());
             m_fileSystem.CreateDirectory(tempFolderWithGuid);
 
-            m_logger.Log(LogLevel.Standard, "Extracting content.zip from assembly");
-            string contentFile = System.IO.Path.Combine(tempFolderWithGuid, "content.zip");
-            this.ExtractEmbeddedResource("content.zip", contentFile);
+            int exitCode;
+            try
+            {
+                m_logger.Log(LogLevel.Standard, "Extracting content.zip from assembly");
+                string contentFile = System.IO.Path.Combine(tempFolderWithGuid, "content.zip");
+                this.ExtractEmbeddedResource("content.zip", contentFile);
 
-            m_logger.Log(LogLevel.Standard, "Extracting config.xml from assembly");
-            string configFile = System.IO.Path.Combine(tempFolderWithGuid, "config.xml");
-            this.ExtractEmbeddedResource("config.xml", configFile);
+                m_logger.Log(LogLevel.Standard, "Extracting config.xml from assembly");
+                string configFile = System.IO.Path.Combine(tempFolderWithGuid, "config.xml");
+                this.ExtractEmbeddedResource("config.xml", configFile);
 
-            m_logger.Log(LogLevel.Standard, "Extracting ZIP file: " + contentFile);
-            // The folder is named after the archive without its extension, e.g.
-            // "<TEMP>\<guid>\content".
-            string extractFolder = System.IO.Path.Combine(tempFolderWithGuid, System.IO.Path.GetFileNameWithoutExtension("content.zip"));
-            m_fileSystem.CreateDirectory(extractFolder);
-            m_zipFileWrapper.ExtractToDirectory(contentFile, extractFolder);
+                m_logger.Log(LogLevel.Standard, "Extracting ZIP file: " + contentFile);
+                // The folder is named after the archive without its extension, e.g.
+                // "<TEMP>\<guid>\content".
+                string extractFolder = System.IO.Path.Combine(tempFolderWithGuid, System.IO.Path.GetFileNameWithoutExtension("content.zip"));
+                m_fileSystem.CreateDirectory(extractFolder);
+                m_zipFileWrapper.ExtractToDirectory(contentFile, extractFolder);
 
-            m_logger.Log(LogLevel.Standard, "Getting SFX executable name from " + configFile);
-            XmlDocument doc = new XmlDocument();
-            doc.Load(configFile);
-            // The root element of config.xml must be named Executable, and its text is a path
-            // relative to the extract folder. If it is absent, SelectSingleNode returns null and
-            // the next line throws.
-            XmlNode exeName = doc.SelectSingleNode("Executable");
-            string executeFile = System.IO.Path.Combine(extractFolder, exeName.InnerText);
+                m_logger.Log(LogLevel.Standard, "Getting SFX executable name from " + configFile);
+                XmlDocument doc = new XmlDocument();
+                doc.Load(configFile);
+                // The root element of config.xml must be named Executable, and its text is a path
+                // relative to the extract folder. If it is absent, SelectSingleNode returns null and
+                // the next line throws.
+                XmlNode exeName = doc.SelectSingleNode("Executable");
+                string executeFile = System.IO.Path.Combine(extractFolder, exeName.InnerText);
 
-            m_logger.Log(LogLevel.Standard, "Executing: " + executeFile);
-            // Run the SFX executable with the original arguments
-            int exitCode = m_osExecute.Run(executeFile, executableArgs);
-
-            // Clean Up
-            m_fileSystem.DeleteDirectory(tempFolderWithGuid, true);
+                m_logger.Log(LogLevel.Standard, "Executing: " + executeFile);
+                // Run the SFX executable with the original arguments
+                exitCode = m_osExecute.Run(executeFile, executableArgs);
+            }
+            finally
+            {
+                // Clean Up, also when extracting or starting the setup program throws
+                m_fileSystem.DeleteDirectory(tempFolderWithGuid, true);
+            }
 
             return exitCode;
         }
