@@ -180,8 +180,8 @@ namespace CommonUtils.OsFiles
         {
             try
             {
-                // Lines are split on CRLF only. WriteAllLines then ends every line, the last
-                // included, with a newline.
+                // Lines are split on CRLF only and joined again with CRLF, so the line endings,
+                // a final one included, are kept.
                 string[] lines = Regex.Split(File.ReadAllText(filename), "\r\n");
                 for (int i = 0; i < lines.Length; i++)
                 {
@@ -191,7 +191,7 @@ namespace CommonUtils.OsFiles
                     }
                 }
 
-                File.WriteAllLines(filename, lines);
+                File.WriteAllText(filename, string.Join("\r\n", lines));
             }
             catch (Exception ex)
             {
