@@ -70,7 +70,10 @@ namespace CommonUtils.OsDebugLog
 
                     if (!String.IsNullOrEmpty(LogFilePath))
                     {
-                        File.AppendAllText(LogFilePath, logString + "\r\n");
+                        lock (this)
+                        {
+                            File.AppendAllText(LogFilePath, logString + "\r\n");
+                        }
                     }
 
                     if (WriteToConsole)
