@@ -22,7 +22,7 @@ namespace SFX
             {
                 // Any exception that escapes setup is logged and reported as exit code 1.
                 Logger.Instance.Log(LogLevel.Error, ex);
-                return 1;
+                return (int)ReturnCodes.ERROR;
             }
         }
     }

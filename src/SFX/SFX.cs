@@ -37,7 +37,7 @@ namespace SFX
             Assembly assembly = Assembly.GetExecutingAssembly();
             // The lookup name carries the SFX prefix, so "content.zip" is looked up as
             // "SFX.content.zip".
-            string resource = "SFX." + resourceName;
+            string resource = SFXDefs.ASSEMBLY_NAME + "." + resourceName;
             Stream resourceStream = assembly.GetManifestResourceStream(resource);
             if (resourceStream == null)
             {
@@ -67,17 +67,17 @@ namespace SFX
             try
             {
                 m_logger.Log(LogLevel.Standard, "Extracting content.zip from assembly");
-                string contentFile = System.IO.Path.Combine(tempFolderWithGuid, "content.zip");
-                this.ExtractEmbeddedResource("content.zip", contentFile);
+                string contentFile = System.IO.Path.Combine(tempFolderWithGuid, SFXDefs.CONTENT_ZIP);
+                this.ExtractEmbeddedResource(SFXDefs.CONTENT_ZIP, contentFile);
 
                 m_logger.Log(LogLevel.Standard, "Extracting config.xml from assembly");
-                string configFile = System.IO.Path.Combine(tempFolderWithGuid, "config.xml");
-                this.ExtractEmbeddedResource("config.xml", configFile);
+                string configFile = System.IO.Path.Combine(tempFolderWithGuid, SFXDefs.CONFIG_XML);
+                this.ExtractEmbeddedResource(SFXDefs.CONFIG_XML, configFile);
 
                 m_logger.Log(LogLevel.Standard, "Extracting ZIP file: " + contentFile);
                 // The folder is named after the archive without its extension, e.g.
                 // "<TEMP>\<guid>\content".
-                string extractFolder = System.IO.Path.Combine(tempFolderWithGuid, System.IO.Path.GetFileNameWithoutExtension("content.zip"));
+                string extractFolder = System.IO.Path.Combine(tempFolderWithGuid, System.IO.Path.GetFileNameWithoutExtension(SFXDefs.CONTENT_ZIP));
                 m_fileSystem.CreateDirectory(extractFolder);
                 m_zipFileWrapper.ExtractToDirectory(contentFile, extractFolder);
 
@@ -87,7 +87,7 @@ namespace SFX
                 // The root element of config.xml must be named Executable, and its text is a path
                 // relative to the extract folder. If it is absent, SelectSingleNode returns null and
                 // the next line throws.
-                XmlNode exeName = doc.SelectSingleNode("Executable");
+                XmlNode exeName = doc.SelectSingleNode(SFXDefs.CONFIG_XML_EXE);
                 string executeFile = System.IO.Path.Combine(extractFolder, exeName.InnerText);
 
                 m_logger.Log(LogLevel.Standard, "Executing: " + executeFile);
