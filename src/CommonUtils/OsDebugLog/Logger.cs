@@ -52,8 +52,7 @@ namespace CommonUtils.OsDebugLog
         }
         private static String GetTimestamp(DateTime value)
         {
-            String s = value.ToString("yyyyMMddHHmmssffff");
-            return s;
+            return value.ToString("yyyyMMddHHmmssffff");
         }
 
         /// <summary>
@@ -84,7 +83,7 @@ namespace CommonUtils.OsDebugLog
             }
             catch(Exception ex)
             {
-                Console.WriteLine((Object)ex);
+                Console.WriteLine(ex);
             }
         }
 
@@ -96,7 +95,7 @@ namespace CommonUtils.OsDebugLog
             }
             catch(Exception e)
             {
-                Console.WriteLine((Object)e);
+                Console.WriteLine(e);
             }
         }
     }
