@@ -33,16 +33,14 @@ namespace CommonUtils
         private string[] GetPnPDevices()
         {
             int len = 0;
-            string nullString = string.Empty;
-            uint nullUint = 0;
-            int ret = Win32Api.CM_Get_Device_ID_List_Size(ref len, nullString, nullUint);
+            int ret = Win32Api.CM_Get_Device_ID_List_Size(ref len, string.Empty, 0);
             if (ret != Win32Api.CR_SUCCESS)
             {
                 throw new Exception("Failed to get Device ID list size, error code: " + ret);
             }
 
             char[] chars = new char[len];
-            ret = Win32Api.CM_Get_Device_ID_List(nullString, chars, chars.Length, nullUint);
+            ret = Win32Api.CM_Get_Device_ID_List(string.Empty, chars, chars.Length, 0);
             if (ret != Win32Api.CR_SUCCESS)
             {
                 throw new Exception("Failed to get Device ID list, error code: " + ret);
@@ -51,13 +49,11 @@ namespace CommonUtils
             string buffer = new string(chars);
             // Device IDs are separated by NUL characters. Empty pieces from trailing NULs are
             // dropped by the filter below.
-            string[] arrPnPDevice = buffer.Split(new char[] { (char)0 });
+            string[] arrPnPDevice = buffer.Split(new char[] { '\0' });
 
             // Only IDs containing "VEN_8086" are kept, so IsPnPDeviceExists can only match these.
             var queryLinq = from hw in arrPnPDevice where hw.Contains("VEN_8086") select hw;
-            string[] result = queryLinq.ToArray();
-
-            return result;
+            return queryLinq.ToArray();
         }
 
         /// <summary>
