@@ -41,7 +41,7 @@ namespace CommonUtils
 		//  [in] Handle to the menu to be destroyed.
 		//
 		[DllImport("user32.dll")]
-		public static extern IntPtr DestroyMenu(IntPtr hWnd);
+		public static extern IntPtr DestroyMenu(IntPtr hMenu);
 
 		// https://docs.microsoft.com/en-us/windows-hardware/drivers/install/cfgmgr32-functions
 		[DllImport("CfgMgr32.dll", EntryPoint = "CM_Get_Device_ID_List_Size", SetLastError = true)]
